@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+
+namespace SelectDialog.Shell
+{
+    class ThreadProvider
+    {
+        private List<Thread> folderThreads = new List<Thread>();
+        private List<Thread> fileThreads = new List<Thread>();
+        private object syncObj = new object();
+        private bool folderPriority = true;
+        private bool work = true;
+        
+
+        /// <summary>
+        /// Starting before setting priority lets the thread run briefly at default priority first.
+        /// </summary>
+        public void AddFileScaner(Thread tEx)
+        {
+            if (work)
+            {
+                fileThreads.Add(tEx);
+                tEx.Start();
+                // File threads always get BelowNormal, whichever mode is active.
+                tEx.Priority = ThreadPriority.BelowNormal;
+            }
+        }
+        /// <summary>
+        /// Once StopAllThread has run, new scanners are neither started nor tracked.
+        /// </summary>
+        public void AddFolderScaner(Thread tEx)
+        {
+            if (work)
+            {
+                folderThreads.Add(tEx);
+                tEx.Start();
+                // Folder scans drop to Lowest while file work has priority, so file listing comes
+                // first.
+                if (folderPriority)
+                    tEx.Priority = ThreadPriority.BelowNormal;
+                else tEx.Priority = ThreadPriority.Lowest;                
+            }
+        }
+        public void StopAllThread()
+        {
+            work = false;
+            foreach (Thread item in fileThreads)
+                item.Abort();
+            foreach (Thread item in folderThreads)
+                item.Abort();            
+        }
+        public void ChangePriorityToFile()
+        {
+            folderPriority = false;
+            foreach (Thread item in fileThreads)
+                item.Priority = ThreadPriority.BelowNormal;
+            foreach (Thread item in folderThreads)
+                item.Priority = ThreadPriority.Lowest;
+        }
+
+        /// <summary>
+        /// Only removes the thread from tracking; it does not abort it.
+        /// </summary>
+        public void StopThread(Thread item)
+        {
+            if (fileThreads.IndexOf(item) != -1)
+                fileThreads.Remove(item);
+            if (folderThreads.IndexOf(item) != -1)
+                folderThreads.Remove(item);
+        }
+        /// <summary>
+        /// Switching back to folders aborts all file threads instead of lowering them.
+        /// </summary>
+        public void ChangePriorityToFolder()
+        {
+            folderPriority = true;
+            foreach (Thread item in folderThreads)
+                item.Priority = ThreadPriority.BelowNormal;
+            foreach (Thread item in fileThreads)
+                item.Abort();
+            fileThreads.Clear();
+        }
+    }
+}

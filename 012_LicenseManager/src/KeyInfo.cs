@@ -1,0 +1,8 @@
+namespace LicenseManager
+{
+    public class KeyInfo
+    {
+        public byte[] FirstPart;
+        public byte[] SecondPart;
+    }
+}
