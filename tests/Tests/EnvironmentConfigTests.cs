@@ -2,6 +2,7 @@ using System;
 using EnvironmentConfig;
 using EnvironmentConfig.DataValue;
 using Microsoft.Win32;
+using TouchCommanderEnviromentConfig;
 using Xunit;
 
 namespace Tests
@@ -42,6 +43,52 @@ namespace Tests
             {
                 Registry.CurrentUser.DeleteSubKeyTree(suiteKey);
             }
+        }
+
+        [Fact]
+        public void SuiteInfoReadsOnlineAddressesAndComponents()
+        {
+            string root = @"Software\SuiteTests\" + Guid.NewGuid().ToString("N");
+            string saved = TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey;
+            TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey = root + @"\touchcommander";
+            try
+            {
+                var writer = new ProductRegistryWriter();
+                writer.WriteRegistryInfo(ProductRegistryInfoFactory.Create(),
+                    new ProductInfo { Title = "Suite", langInfo = new ProductLangInfo("english", "/lang") }, root, "touchcommander");
+                writer.WriteRegistryInfo(ProductRegistryInfoFactory.Create(),
+                    new ProductInfo { Title = "Explorer" }, TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey, "Explorer");
+                using (RegistryKey online = Registry.CurrentUser.CreateSubKey(TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey + @"\Online"))
+                    online.SetValue("FeedbackUrl", "http://127.0.0.1:1/FeedbackUrl");
+
+                ProductInfo suite = TouchCommanderSuiteEnviroments.CreateSuiteInfo();
+                Assert.Equal("Suite", suite.Title);
+                Assert.Equal("http://127.0.0.1:1/FeedbackUrl", suite.productOnlineInfo.FeedbackUrl);
+                Assert.Null(suite.productOnlineInfo.UpdateUrl);
+                Assert.Equal("explorer", string.Join(",", suite.Components).ToLower()); // Mono keeps key names lower case
+                Assert.Equal("Explorer", TouchCommanderSuiteRegistryConfigInfo.CreateComponentProductInfo("Explorer").Title);
+                Assert.Null(TouchCommanderSuiteRegistryConfigInfo.CreateComponentProductInfo("Missing"));
+
+                TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey = root + @"\absent";
+                suite = TouchCommanderSuiteEnviroments.CreateSuiteInfo();
+                Assert.Null(suite.Title);
+                Assert.Empty(suite.Components);
+                Assert.Null(suite.productOnlineInfo.FeedbackUrl);
+            }
+            finally
+            {
+                TouchCommanderSuiteRegistryConfigInfo.SuiteRegistryKey = saved;
+                Registry.CurrentUser.DeleteSubKeyTree(root);
+            }
+        }
+
+        [Fact]
+        public void DialogHelperWritesTheReportAsUtf16()
+        {
+            var error = new InvalidOperationException("broken \u00e9");
+            string path = DialogHelper.WriteReport(error);
+            Assert.Equal(error.ToString(), System.Text.Encoding.Unicode.GetString(System.IO.File.ReadAllBytes(path)));
+            System.IO.File.Delete(path);
         }
 
         [Fact]
