@@ -1,0 +1,22 @@
+#!/usr/bin/env bash
+# Starts one program of the suite against the stand-ins: ./run.sh <program> [args]
+# Installs the suite's settings (stubs/StandIn install) into run/, serves the vendor's
+# addresses on 127.0.0.1:8765 while the program runs, then stops that server.
+set -e
+cd "$(dirname "$0")"
+program=${1:?usage: ./run.sh <program> [args]}
+shift
+[ -f "bin/$program.exe" ] && [ -f bin/StandIn.exe ] || dotnet build Suite.sln -nologo -v q
+export MONO_IOMAP=all
+port=8765
+mkdir -p run
+mono bin/StandIn.exe install $port run
+mono bin/StandIn.exe serve $port run > run/server.log 2>&1 &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+sleep 1
+if [ -z "$DISPLAY" ]; then
+  xvfb-run -a mono "bin/$program.exe" "$@"
+else
+  mono "bin/$program.exe" "$@"
+fi
