@@ -3,8 +3,8 @@ namespace SelectDialog
     using System;
     using System.Windows.Forms;
     using EnvironmentConfig;
-    using SelectDialog.Data;
-    using SelectDialog.Viewer;
+    using global::SelectDialog.Data;
+    using global::SelectDialog.Viewer;
 
     static class Program
     {
@@ -14,6 +14,12 @@ namespace SelectDialog
         [MTAThread]
         static void Main()
         {
+            using (SelectDialog dialog = new SelectDialog())
+            {
+                dialog.Filters = new string[] { "*.*", "*.txt", "*.cs;*.txt" };
+                if (dialog.ShowDialog() == DialogResult.OK)
+                    Console.WriteLine(dialog.SelectedName);
+            }
 	}
     }
 }

@@ -14,16 +14,17 @@ namespace SelectDialog.Shell
         
 
         /// <summary>
-        /// Starting before setting priority lets the thread run briefly at default priority first.
+        /// The priority is set before the start: a short scan may have ended by the time Start
+        /// returns, and a finished thread takes no priority.
         /// </summary>
         public void AddFileScaner(Thread tEx)
         {
             if (work)
             {
                 fileThreads.Add(tEx);
-                tEx.Start();
                 // File threads always get BelowNormal, whichever mode is active.
                 tEx.Priority = ThreadPriority.BelowNormal;
+                tEx.Start();
             }
         }
         /// <summary>
@@ -34,12 +35,12 @@ namespace SelectDialog.Shell
             if (work)
             {
                 folderThreads.Add(tEx);
-                tEx.Start();
                 // Folder scans drop to Lowest while file work has priority, so file listing comes
                 // first.
                 if (folderPriority)
                     tEx.Priority = ThreadPriority.BelowNormal;
                 else tEx.Priority = ThreadPriority.Lowest;                
+                tEx.Start();
             }
         }
         public void StopAllThread()
@@ -53,10 +54,12 @@ namespace SelectDialog.Shell
         public void ChangePriorityToFile()
         {
             folderPriority = false;
+            // A scanner that aborted itself stays in its list, and a finished thread takes no
+            // priority.
             foreach (Thread item in fileThreads)
-                item.Priority = ThreadPriority.BelowNormal;
+                if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
             foreach (Thread item in folderThreads)
-                item.Priority = ThreadPriority.Lowest;
+                if (item.IsAlive) item.Priority = ThreadPriority.Lowest;
         }
 
         /// <summary>
@@ -76,7 +79,7 @@ namespace SelectDialog.Shell
         {
             folderPriority = true;
             foreach (Thread item in folderThreads)
-                item.Priority = ThreadPriority.BelowNormal;
+                if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
             foreach (Thread item in fileThreads)
                 item.Abort();
             fileThreads.Clear();

@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using SelectDialog.Shell;
-using PInvokeCS.Controls;
 using PInvokeCS.Imaging;
-using PInvokeCS;
 using SelectDialog.Shell;
 
 namespace SelectDialog.Viewer

@@ -5,8 +5,8 @@ namespace SelectDialog.Viewer
     using System.Drawing;
     using System.IO;
     using System.Threading;
-    using SelectDialog.Data;
-    using SelectDialog.Shell;
+    using global::SelectDialog.Data;
+    using global::SelectDialog.Shell;
     using System.Drawing.Imaging;
     using System.Windows.Forms;
 
@@ -88,7 +88,9 @@ namespace SelectDialog.Viewer
 
             mainForm.listView.SelectedIndexChanged += listView_SelectedIndexChanged;
 
-            mainForm.tabControl.GotFocus += tabControl_GotFocus;
+            // A click on a tab gives the control focus before it selects the tab, so the
+            // handler follows the selection.
+            mainForm.tabControl.SelectedIndexChanged += tabControl_GotFocus;
 
             mainForm.cBxView.SelectedIndex = 0;
 
