@@ -42,7 +42,7 @@ namespace Tests
                     return;
                 timer.Stop();
                 listed = form.listView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
-                form.listView.Items[0].Selected = true;
+                form.listView.Items.Cast<ListViewItem>().First(i => i.Text == "a").Selected = true;
                 form.menuItemOK.PerformClick();
             };
             timer.Start();
