@@ -653,8 +653,8 @@ namespace CommonDialog
             this.cbOperator = new System.Windows.Forms.ComboBox();
             this.labelCountry = new System.Windows.Forms.Label();
             this.cbCountry = new System.Windows.Forms.ComboBox();
-            this.processingViewControl = new CommonDialog.Activation.ProcessingViewControl();
-            this.headTitlePanel = new CommonDialog.Activation.StandartFooterPanel();
+            this.processingViewControl = new global::CommonDialog.Activation.ProcessingViewControl();
+            this.headTitlePanel = new global::CommonDialog.Activation.StandartFooterPanel();
             this.panelContents.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -5,7 +5,6 @@ namespace CommonDialog.Activation
     using EnvironmentConfig.DataValue;
     using HTTPUtils.Provider;
     using HTTPUtils.Provider.Content;
-    using EnvironmentConfig.Installer;
 
     /// <summary>
     /// Posts owner details to the activation server and reports the result through one of three
@@ -29,7 +28,7 @@ namespace CommonDialog.Activation
             this.baseUrl = baseUrl;
 
             // POST is required because the owner details go in the request parameters.
-            contentLoader = new ContentLoader(baseUrl, RequestType.POST, true);
+            contentLoader = new ContentLoader(baseUrl, RequestType.Just_POST, true);
             contentLoader.cancel += new HandleCancelLoad(this.onCancelLoadHandle);
             contentLoader.completeLoad += new HTTPUtils.Provider.Content.HandleCompleteLoad(this.HandleCompleteLoad);
         }

@@ -1,22 +1,17 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using EnvironmentConfig.Account;
 using EnvironmentConfig.DataValue;
-using EnvironmentConfig.Logging;
 using EnvironmentConfig.License;
 using System.Diagnostics;
-using CommonDialog.Common;
 
 
-using Trophy.PInvoke;
 
 using l10n;
 
 
 
 
-using EnvironmentConfig.Common;
 
 namespace CommonDialog.Activation
 {
