@@ -9,7 +9,8 @@ shift
 [ -f "bin/$program.exe" ] && [ -f bin/StandIn.exe ] || dotnet build Suite.sln -nologo -v q
 export MONO_IOMAP=all
 # The forms look up the region of the current culture, which the invariant culture lacks.
-export LC_ALL=en_US.UTF-8
+unset LC_ALL
+export LANG=en_US.UTF-8
 port=8765
 mkdir -p run
 mono bin/StandIn.exe install $port run
