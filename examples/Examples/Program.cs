@@ -1,9 +1,13 @@
 // The libraries' example: ./run.sh Examples about | cities <accuweather file> <gismeteo file>
+//                         | effect <slide|newslide|pseudocube|cube>
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
 using CommonDialog;
+using SmartControls;
+using SmartControls.Effect;
+using SmartControls.Interfaces;
 using EnvironmentConfig.DataValue;
 using EnvironmentConfig.License;
 using TouchCommanderEnviromentConfig;
@@ -23,8 +27,11 @@ namespace Examples
                 case "cities":
                     Cities(args[1], args[2]);
                     break;
+                case "effect":
+                    Effect(args[1]);
+                    break;
                 default:
-                    Console.WriteLine("usage: Examples about | cities <accuweather file> <gismeteo file>");
+                    Console.WriteLine("usage: Examples about | cities <accuweather file> <gismeteo file> | effect <slide|newslide|pseudocube|cube>");
                     break;
             }
         }
@@ -56,6 +63,52 @@ namespace Examples
             form.ClientSize = about.Size;
             form.Controls.Add(about);
             Application.Run(form);
+        }
+
+        /// <summary>
+        /// Runs the effect between two drawn pages, one frame a timer tick, until it is finished.
+        /// </summary>
+        static void Effect(string name)
+        {
+            Form form = new Form();
+            form.Text = "Effect: " + name;
+            form.ClientSize = new System.Drawing.Size(240, 320);
+            IEffect effect;
+            switch (name)
+            {
+                case "slide": effect = new SlideEffect(form); break;
+                case "newslide": effect = new NewSlideEffect(form); break;
+                case "pseudocube": effect = new PseudoCudeEffectFactory().Create(form); break;
+                default: effect = new CudeEffectFactory().Create(form); break;
+            }
+            effect.Init(Page("First", System.Drawing.Color.SteelBlue), Page("Second", System.Drawing.Color.DarkOrange), AnimateOption.SlideLeft);
+            Timer timer = new Timer();
+            timer.Interval = 80;
+            timer.Tick += delegate
+            {
+                if (effect.IsFinished())
+                {
+                    timer.Stop();
+                    form.Text = "Effect: " + name + " (finished)";
+                    return;
+                }
+                effect.NextFrame();
+                effect.OnDraw();
+            };
+            form.Shown += delegate { timer.Start(); };
+            Application.Run(form);
+        }
+
+        static System.Drawing.Image Page(string text, System.Drawing.Color color)
+        {
+            System.Drawing.Bitmap page = new System.Drawing.Bitmap(240, 320);
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(page))
+            using (System.Drawing.Font font = new System.Drawing.Font("Tahoma", 20F))
+            {
+                g.Clear(color);
+                g.DrawString(text, font, System.Drawing.Brushes.White, 40, 140);
+            }
+            return page;
         }
 
         static void Cities(string accuWeatherFile, string gismeteoFile)

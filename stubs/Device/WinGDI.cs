@@ -34,5 +34,13 @@ namespace PInvokeCS.Imaging
             }
             return image;
         }
+
+        /// <summary>
+        /// The device's blit between two DCs. A DC here holds no pixels to read back, so nothing
+        /// is copied.
+        /// </summary>
+        public static void DrawHdcToHdc(IntPtr destHdc, IntPtr sourceHdc)
+        {
+        }
     }
 }

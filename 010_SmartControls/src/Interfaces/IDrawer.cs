@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Microsoft.WindowsMobile.DirectX.Direct3D;
 
 namespace SmartControls.Interfaces
 {
