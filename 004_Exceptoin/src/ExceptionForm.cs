@@ -1,10 +1,9 @@
 using System;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
+using EnvironmentConfig;
 using EnvironmentConfig.DataValue;
 using HTTPUtils.Provider;
-using HTTPUtils.Provider.Content;
 using l10n;
 
 namespace DialogException
@@ -45,23 +44,9 @@ namespace DialogException
         {
             Params prms = new Params();
             prms.addParam(new Param("title", productInfo.Title));
-            prms.addParam(new Param("version", productInfo.Version != null ? productInfo.Version.ToString() : "null"));
-            prms.addParam(new Param("resellerId", productInfo.ResellerId));
-            prms.addParam(new Param("releaseType", productInfo.ReleaseType.ToString()));
-            prms.addParam(new Param("lang", productInfo.langInfo != null ? productInfo.langInfo.CurrentLang : "null"));
+            ProductRequest.AddProductParams(prms, productInfo);
             prms.addParam(new Param("report", tbReport.Text));
-            string reply = null;
-            try
-            {
-                ContentLoader loader = new ContentLoader(productInfo.productOnlineInfo.ErrorNotifyUrl, RequestType.Just_POST, false);
-                loader.completeLoad += delegate(byte[] bytes, ContentLoader contentLoader) { reply = Encoding.UTF8.GetString(bytes); };
-                loader.Load(prms);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            return reply != null && reply.Trim() == "status=processed";
+            return ProductRequest.PostProcessed(productInfo.productOnlineInfo.ErrorNotifyUrl, prms);
         }
 
         private void menuItemSend_Click(object sender, EventArgs e)

@@ -1,11 +1,10 @@
 using System;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
 using CommonDialog.Activation;
+using EnvironmentConfig;
 using EnvironmentConfig.DataValue;
 using HTTPUtils.Provider;
-using HTTPUtils.Provider.Content;
 using l10n;
 
 namespace CommonDialog
@@ -47,22 +46,8 @@ namespace CommonDialog
             prms.addParam(new Param("email", tbEmail.Text));
             prms.addParam(new Param("message", tbMessage.Text));
             prms.addParam(new Param("title", productInfo.Title));
-            prms.addParam(new Param("version", productInfo.Version != null ? productInfo.Version.ToString() : "null"));
-            prms.addParam(new Param("resellerId", productInfo.ResellerId));
-            prms.addParam(new Param("releaseType", productInfo.ReleaseType.ToString()));
-            prms.addParam(new Param("lang", productInfo.langInfo != null ? productInfo.langInfo.CurrentLang : "null"));
-            string reply = null;
-            try
-            {
-                ContentLoader loader = new ContentLoader(productInfo.productOnlineInfo.FeedbackUrl, RequestType.Just_POST, false);
-                loader.completeLoad += delegate(byte[] bytes, ContentLoader contentLoader) { reply = Encoding.UTF8.GetString(bytes); };
-                loader.Load(prms);
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            return reply != null && reply.Trim() == "status=processed";
+            ProductRequest.AddProductParams(prms, productInfo);
+            return ProductRequest.PostProcessed(productInfo.productOnlineInfo.FeedbackUrl, prms);
         }
 
         private void menuItemSend_Click(object sender, EventArgs e)

@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text;
 using System.Windows.Forms;
+using EnvironmentConfig;
 using EnvironmentConfig.DataValue;
 using HTTPUtils.Provider;
-using HTTPUtils.Provider.Content;
 using l10n;
 
 namespace UpdaterProject
@@ -71,41 +70,28 @@ namespace UpdaterProject
         internal void CheckForUpdate()
         {
             Params prms = new Params();
-            prms.addParam(new Param("version", productInfo.Version != null ? productInfo.Version.ToString() : "null"));
-            prms.addParam(new Param("resellerId", productInfo.ResellerId));
-            prms.addParam(new Param("releaseType", productInfo.ReleaseType.ToString()));
-            prms.addParam(new Param("lang", productInfo.langInfo != null ? productInfo.langInfo.CurrentLang : "null"));
+            ProductRequest.AddProductParams(prms, productInfo);
             prms.addParam(new Param("components", productInfo.Components != null ? string.Join(",", productInfo.Components.ToArray()) : ""));
             if (args != null)
                 prms.addParam(new Param("args", args));
 
-            labelStatus.Text = ConnectionErrorMessage;
-            btnDownload.Visible = false;
-            try
-            {
-                ContentLoader loader = new ContentLoader(productInfo.productOnlineInfo.UpdateUrl, RequestType.Just_POST, false);
-                loader.completeLoad += new HandleCompleteLoad(onCompleteLoad);
-                loader.Load(prms);
-            }
-            catch (Exception)
-            {
-                // An empty or malformed address is told as the connection error.
-            }
-        }
-
-        private void onCompleteLoad(byte[] bytes, ContentLoader contentLoader)
-        {
             Dictionary<string, string> reply = new Dictionary<string, string>();
-            foreach (string line in Encoding.UTF8.GetString(bytes).Split('\n'))
+            string text = ProductRequest.Post(productInfo.productOnlineInfo.UpdateUrl, prms);
+            foreach (string line in (text ?? "").Split('\n'))
             {
                 int pos = line.IndexOf('=');
                 if (pos > 0)
                     reply[line.Substring(0, pos)] = line.Substring(pos + 1).Trim();
             }
-            if (!reply.ContainsKey("version"))
-                return;
-            Version version = new Version(reply["version"]);
-            if (productInfo.Version == null || version > productInfo.Version)
+
+            Version version;
+            btnDownload.Visible = false;
+            if (!reply.ContainsKey("version") || !Version.TryParse(reply["version"], out version))
+            {
+                // No answer, or one without a version, is told as the connection error.
+                labelStatus.Text = ConnectionErrorMessage;
+            }
+            else if (productInfo.Version == null || version > productInfo.Version)
             {
                 labelStatus.Text = string.Format(AvailableMessage, version);
                 reply.TryGetValue("url", out downloadUrl);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text;
 using EnvironmentConfig.DataValue;
-using HTTPUtils.Provider.Content;
 
 namespace EnvironmentConfig.License
 {
@@ -34,9 +32,7 @@ namespace EnvironmentConfig.License
                 {
                     try
                     {
-                        ContentLoader loader = new ContentLoader(url, RequestType.Just_POST, false);
-                        loader.completeLoad += delegate(byte[] bytes, ContentLoader contentLoader) { Parse(Encoding.UTF8.GetString(bytes)); };
-                        loader.Load();
+                        Parse(ProductRequest.Post(url, null) ?? "");
                     }
                     catch (Exception)
                     {
