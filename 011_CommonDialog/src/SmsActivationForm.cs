@@ -725,6 +725,7 @@ namespace CommonDialog
             this.cbPrice.Name = "cbPrice";
             this.cbPrice.Size = new System.Drawing.Size(234, 22);
             this.cbPrice.TabIndex = 22;
+            this.cbPrice.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPrice.SelectedIndexChanged += new System.EventHandler(this.cbPrice_SelectedIndexChanged);
             // 
             // labelOperator
@@ -742,6 +743,7 @@ namespace CommonDialog
             this.cbOperator.Name = "cbOperator";
             this.cbOperator.Size = new System.Drawing.Size(234, 22);
             this.cbOperator.TabIndex = 23;
+            this.cbOperator.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbOperator.SelectedIndexChanged += new System.EventHandler(this.cbOperator_SelectedIndexChanged);
             // 
             // labelCountry
@@ -759,6 +761,7 @@ namespace CommonDialog
             this.cbCountry.Name = "cbCountry";
             this.cbCountry.Size = new System.Drawing.Size(234, 22);
             this.cbCountry.TabIndex = 24;
+            this.cbCountry.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbCountry.SelectedIndexChanged += new System.EventHandler(this.cbCountry_SelectedIndexChanged);
             // 
             // processingViewControl
