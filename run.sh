@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts one program of the suite against the stand-ins: ./run.sh <program> [args]
 # Installs the suite's settings (stubs/StandIn install) into run/, serves the vendor's
-# addresses on 127.0.0.1:8765 while the program runs, then stops that server.
+# addresses on 127.0.0.1:8765 while the program, and an error report it opened, run; then stops
+# that server.
 set -e
 cd "$(dirname "$0")"
 program=${1:?usage: ./run.sh <program> [args]}
@@ -18,8 +19,13 @@ mono bin/StandIn.exe serve $port run > run/server.log 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 sleep 1
+# A failing program opens the error report (Exceptoin) and exits: the server and the display
+# stay until that report is closed as well.
+start='mono "bin/$0.exe" "$@"; status=$?
+while pgrep -f "$PWD/bin/Exceptoin.exe" > /dev/null; do sleep 1; done
+exit $status'
 if [ -z "$DISPLAY" ]; then
-  xvfb-run -a mono "bin/$program.exe" "$@"
+  xvfb-run -a bash -c "$start" "$program" "$@"
 else
-  mono "bin/$program.exe" "$@"
+  bash -c "$start" "$program" "$@"
 fi

@@ -1,7 +1,7 @@
 // Stand-in for the device's Microsoft.WindowsMobile.Status (the Windows Mobile state and
 // notification broker). The device is not here: the owner name and the phone operator are
-// read from the same registry values the device keeps them in, and nothing raises Changed
-// unless the value is changed through this process.
+// read from the same registry values the device keeps them in. No broker is here to watch
+// them, so Changed is never raised.
 using System;
 using Microsoft.Win32;
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using DialogException;
 using EnvironmentConfig.DataValue;
 using UpdaterProject;
@@ -74,8 +76,26 @@ namespace Tests
         {
             MethodInfo main = typeof(ExceptionForm).Assembly.GetType("Exceptoin.Exceptoin")
                 .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
-            main.Invoke(null, new object[] { new string[0] });
-            main.Invoke(null, new object[] { new[] { "component", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) } });
+            var shown = new List<string>();
+            EventHandler closeShownForms = (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    shown.Add(form.Text);
+                    form.Close();
+                }
+            };
+            Application.Idle += closeShownForms;
+            try
+            {
+                main.Invoke(null, new object[] { new string[0] });
+                main.Invoke(null, new object[] { new[] { "component", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) } });
+            }
+            finally
+            {
+                Application.Idle -= closeShownForms;
+            }
+            Assert.Empty(shown);
         }
     }
 }
