@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SelectDialog.Data;
 using SelectDialog.Shell;
@@ -50,6 +51,42 @@ namespace Tests
             Array.Sort(listed);
             Assert.Equal(new[] { "a 1", "b 2", "c 0" }, listed);
             Assert.Equal(devicePath + @"\a.txt", dialog.SelectedName);
+            dialog.Dispose();
+        }
+
+        [Fact]
+        public void AFolderOpenedFromTheFileListListsEachOfItsFilesOnce()
+        {
+            string dir = Folder();
+            File.WriteAllText(Path.Combine(dir, "sub", "readme.txt"), "r");
+            var dialog = new SelectDialog.SelectDialog { ShowDirectoryInList = true, OpenFileList = true };
+            dialog.Filters = new[] { "*.*" };
+            dialog.InitialDirectory = dir.Replace('/', '\\');
+            string[] listed = null;
+            int ticksAfterReadme = 0;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                BrowserForm form = Application.OpenForms.OfType<BrowserForm>().FirstOrDefault();
+                if (form == null || !form.Visible)
+                    return;
+                ListViewItem[] items = form.listView.Items.Cast<ListViewItem>().ToArray();
+                ListViewItem sub = items.FirstOrDefault(i => i.Text == "sub");
+                if (sub != null && items.Any(i => i.Text == "c"))
+                {
+                    sub.Selected = true; // then a double click
+                    typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form.listView, new object[] { EventArgs.Empty });
+                }
+                else if (items.Any(i => i.Text == "readme") && ++ticksAfterReadme == 5)
+                {
+                    timer.Stop();
+                    listed = items.Select(i => i.Text).OrderBy(t => t).ToArray();
+                    form.DialogResult = DialogResult.Cancel;
+                }
+            };
+            timer.Start();
+            Assert.Equal(DialogResult.Cancel, dialog.ShowDialog());
+            Assert.Equal(new[] { "..", "readme" }, listed);
             dialog.Dispose();
         }
 

@@ -8,6 +8,8 @@ namespace SelectDialog.Shell
     {
         private List<Thread> folderThreads = new List<Thread>();
         private List<Thread> fileThreads = new List<Thread>();
+        // Guards both lists: scanner threads remove themselves through StopThread while the UI
+        // thread walks them.
         private object syncObj = new object();
         private bool folderPriority = true;
         private bool work = true;
@@ -19,12 +21,15 @@ namespace SelectDialog.Shell
         /// </summary>
         public void AddFileScaner(Thread tEx)
         {
-            if (work)
+            lock (syncObj)
             {
-                fileThreads.Add(tEx);
-                // File threads always get BelowNormal, whichever mode is active.
-                tEx.Priority = ThreadPriority.BelowNormal;
-                tEx.Start();
+                if (work)
+                {
+                    fileThreads.Add(tEx);
+                    // File threads always get BelowNormal, whichever mode is active.
+                    tEx.Priority = ThreadPriority.BelowNormal;
+                    tEx.Start();
+                }
             }
         }
         /// <summary>
@@ -32,34 +37,43 @@ namespace SelectDialog.Shell
         /// </summary>
         public void AddFolderScaner(Thread tEx)
         {
-            if (work)
+            lock (syncObj)
             {
-                folderThreads.Add(tEx);
-                // Folder scans drop to Lowest while file work has priority, so file listing comes
-                // first.
-                if (folderPriority)
-                    tEx.Priority = ThreadPriority.BelowNormal;
-                else tEx.Priority = ThreadPriority.Lowest;                
-                tEx.Start();
+                if (work)
+                {
+                    folderThreads.Add(tEx);
+                    // Folder scans drop to Lowest while file work has priority, so file listing comes
+                    // first.
+                    if (folderPriority)
+                        tEx.Priority = ThreadPriority.BelowNormal;
+                    else tEx.Priority = ThreadPriority.Lowest;                
+                    tEx.Start();
+                }
             }
         }
         public void StopAllThread()
         {
-            work = false;
-            foreach (Thread item in fileThreads)
-                item.Abort();
-            foreach (Thread item in folderThreads)
-                item.Abort();            
+            lock (syncObj)
+            {
+                work = false;
+                foreach (Thread item in fileThreads)
+                    item.Abort();
+                foreach (Thread item in folderThreads)
+                    item.Abort();            
+            }
         }
         public void ChangePriorityToFile()
         {
-            folderPriority = false;
-            // A scanner that aborted itself stays in its list, and a finished thread takes no
-            // priority.
-            foreach (Thread item in fileThreads)
-                if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
-            foreach (Thread item in folderThreads)
-                if (item.IsAlive) item.Priority = ThreadPriority.Lowest;
+            lock (syncObj)
+            {
+                folderPriority = false;
+                // A scanner that aborted itself stays in its list, and a finished thread takes no
+                // priority.
+                foreach (Thread item in fileThreads)
+                    if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
+                foreach (Thread item in folderThreads)
+                    if (item.IsAlive) item.Priority = ThreadPriority.Lowest;
+            }
         }
 
         /// <summary>
@@ -67,22 +81,28 @@ namespace SelectDialog.Shell
         /// </summary>
         public void StopThread(Thread item)
         {
-            if (fileThreads.IndexOf(item) != -1)
-                fileThreads.Remove(item);
-            if (folderThreads.IndexOf(item) != -1)
-                folderThreads.Remove(item);
+            lock (syncObj)
+            {
+                if (fileThreads.IndexOf(item) != -1)
+                    fileThreads.Remove(item);
+                if (folderThreads.IndexOf(item) != -1)
+                    folderThreads.Remove(item);
+            }
         }
         /// <summary>
         /// Switching back to folders aborts all file threads instead of lowering them.
         /// </summary>
         public void ChangePriorityToFolder()
         {
-            folderPriority = true;
-            foreach (Thread item in folderThreads)
-                if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
-            foreach (Thread item in fileThreads)
-                item.Abort();
-            fileThreads.Clear();
+            lock (syncObj)
+            {
+                folderPriority = true;
+                foreach (Thread item in folderThreads)
+                    if (item.IsAlive) item.Priority = ThreadPriority.BelowNormal;
+                foreach (Thread item in fileThreads)
+                    item.Abort();
+                fileThreads.Clear();
+            }
         }
     }
 }

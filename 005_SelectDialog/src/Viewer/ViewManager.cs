@@ -63,6 +63,9 @@ namespace SelectDialog.Viewer
             Thread.CurrentThread.Priority = ThreadPriority.AboveNormal;
 
             mainForm = new BrowserForm();
+            // The device makes a form's windows with the form. Run fills the tree and the list
+            // through Invoke before the form is shown, so they are made here.
+            MakeWindows(mainForm);
 
             icoManager = new IcoManager(this.mainForm.fileSmallImageList, this.mainForm.fileImageList);
 
@@ -205,8 +208,9 @@ namespace SelectDialog.Viewer
                     if (q.Text.ToLower() == tagetName)
                     {
                         mainForm.treeView.SelectedNode = q;
-                        // Switching to tab 0 and back to tab 1, with a manual GotFocus call each
-                        // time, resets the tree and refills the list for the new node.
+                        // Switching to tab 0 and back to tab 1 resets the tree and refills the
+                        // list for the new node; a manual GotFocus call after a switch that
+                        // already raised it does nothing.
                         mainForm.tabControl.SelectedIndex = 0;
                         tabControl_GotFocus(null, null);
                         mainForm.tabControl.SelectedIndex = 1;
@@ -472,10 +476,29 @@ namespace SelectDialog.Viewer
 
         #endregion
 
+        /// <summary>
+        /// Makes the window of a control, then those of the controls in it, each inside the window
+        /// of the control that holds it.
+        /// </summary>
+        private static void MakeWindows(Control control)
+        {
+            IntPtr window = control.Handle;
+            foreach (Control child in control.Controls)
+                MakeWindows(child);
+        }
+
         #region show Dialog
+
+        /// <summary>The tab the handler last filled; -1 before the first fill.</summary>
+        private int filledTab = -1;
 
         private void tabControl_GotFocus(object sender, EventArgs e)
         {
+            // The code that switches tabs also calls this by hand, after the switch has already
+            // raised it: the view is filled once per change of tab.
+            if (mainForm.tabControl.SelectedIndex == filledTab)
+                return;
+            filledTab = mainForm.tabControl.SelectedIndex;
             // Tab 0 is the tree. Leaving the list collapses the node and restores a placeholder
             // child if the folder has subfolders, so the node can be expanded again.
             if (mainForm.tabControl.SelectedIndex == 0)
