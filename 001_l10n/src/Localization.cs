@@ -192,8 +192,10 @@ namespace l10n
             // always lives under the "english" folder.
             string path = GetDefaultFilePath ( );
 
+            // Without language info the path has no directory part, and the file goes to the
+            // current directory.
             string dir = System.IO.Path.GetDirectoryName ( path );
-            if ( !Directory.Exists ( dir ) )
+            if ( dir != "" && !Directory.Exists ( dir ) )
             {
                 Directory.CreateDirectory ( dir );
             }
@@ -332,24 +334,21 @@ namespace l10n
                 }
 
                 // Otherwise the text goes to the value's string "Text" property. The "Text" field
-                // is tried only when a "Text" property exists but is not a string.
+                // is tried when there is no string "Text" property.
                 Type valType = val.GetType ();
                 var prop = valType.GetProperty("Text", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
-                if ( null != prop )
+                if ( null != prop && prop.PropertyType == typeof ( string ) )
                 {
-                    if ( prop.PropertyType == typeof ( string ) )
+                    prop.SetValue(val, ctrlText, null );
+                }
+                else
+                {
+                    var txt_field = valType.GetField("Text", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
+                    if ( null != txt_field )
                     {
-                        prop.SetValue(val, ctrlText, null );
-                    }
-                    else
-                    {
-                        var txt_field = valType.GetField("Text", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy);
-                        if ( null != txt_field )
+                        if ( txt_field.FieldType == typeof(string)) 
                         {
-                            if ( txt_field.FieldType == typeof(string)) 
-                            {
-                                txt_field.SetValue(val, ctrlText );
-                            }
+                            txt_field.SetValue(val, ctrlText );
                         }
                     }
                 }

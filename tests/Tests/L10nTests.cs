@@ -64,6 +64,23 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutLanguageInfoTheDefaultsAreSavedInTheCurrentFolder()
+        {
+            string dir = NewDir();
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = dir;
+            try
+            {
+                new Localization("NoLang", new ProductInfo()).SaveDefaultControlsTexts(new SampleForm());
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+            Assert.Contains("label1\tName", File.ReadAllText(Path.Combine(dir, "NoLang.txt")));
+        }
+
+        [Fact]
         public void LoadJoinsContinuationLinesAndReadsTheConstantsSection()
         {
             string dir = NewDir();
