@@ -222,7 +222,7 @@ namespace SelectDialog.Shell
 		{
 			Win32FileSearch.WIN32_FIND_DATA p = new Win32FileSearch.WIN32_FIND_DATA();
 			handle = Win32FileSearch.FindFirstFile(path + filter, ref p);
-			if(handle != 0)
+			if(handle != Win32FileSearch.INVALID_HANDLE_VALUE)
 			{
 				if( (p.dwFileAttributes & Win32FileSearch.FILE_ATTRIBUTE_DIRECTORY) != Win32FileSearch.FILE_ATTRIBUTE_DIRECTORY)
 				{

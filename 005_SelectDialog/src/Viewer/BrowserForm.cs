@@ -68,11 +68,9 @@ namespace SelectDialog.Viewer
 		
 		protected override void Dispose( bool disposing )
 		{
-			// The input panel is disposed on both the explicit and the finalizer path.
-			inputPanel.Dispose();
-
 			if( disposing )
 			{
+				inputPanel.Dispose();
 				if (components != null) 
 				{
 					components.Dispose();

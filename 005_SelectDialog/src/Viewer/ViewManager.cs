@@ -368,7 +368,7 @@ namespace SelectDialog.Viewer
 
         private void cBxAddEx_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ChangeFilter(mainForm.cBxFilter.SelectedIndex);
+            ChangeFilter(mainForm.cBxAddEx.SelectedIndex);
             Filter = mainForm.cBxFilter.Text;
             if (!_openDialog)
                 SelectFail(mainForm.txtName.Text + mainForm.cBxAddEx.Text);
