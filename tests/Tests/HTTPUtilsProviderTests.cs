@@ -41,9 +41,11 @@ namespace Tests
                 loader.progressUpload += (done, total) => { progress.Add(done); Assert.Equal(1100, total); };
                 var prms = new Params();
                 prms.addParam(new Param("title", "t"));
+                prms.addParam(new Param("name", "J\u00fcrgen"));
                 prms.addParam(new FileParam("report", file));
                 loader.Load(prms);
                 Assert.Contains("name=\"title\";\r\n\r\nt\r\n", server.Bodies[0]);
+                Assert.Contains("name=\"name\";\r\n\r\nJ\u00fcrgen\r\n", server.Bodies[0]);
                 Assert.Contains("filename=\"" + Path.GetFileName(file) + "\"\r\n\r\n" + new string('z', 1100), server.Bodies[0]);
                 Assert.Equal(new long[] { 512, 1024 }, progress);
             }
@@ -64,6 +66,54 @@ namespace Tests
                 loader.Load();
                 Assert.True(done.WaitOne(10000));
                 Assert.Equal(new[] { "start 1600", "512/1600", "1024/1600", "1536/1600", "complete 1600" }, events);
+            }
+        }
+
+        [Fact]
+        public void ASecondAsyncLoadStopsTheFirstSoOnlyItsReplyArrives()
+        {
+            using (var server = new TestServer())
+            {
+                var firstAsked = new ManualResetEvent(false);
+                var release = new ManualResetEvent(false);
+                int asked = 0;
+                server.Reply = (path, body) =>
+                {
+                    if (Interlocked.Increment(ref asked) > 1)
+                        return "second";
+                    firstAsked.Set();
+                    release.WaitOne(5000);
+                    return "first";
+                };
+                var loader = new ContentLoader(server.Url("slow"));
+                var replies = new List<string>();
+                var done = new ManualResetEvent(false);
+                loader.completeLoad += (bytes, l) => { lock (replies) replies.Add(Encoding.UTF8.GetString(bytes)); done.Set(); };
+                loader.Load();
+                Assert.True(firstAsked.WaitOne(5000));
+                loader.Load();
+                Assert.True(done.WaitOne(5000));
+                release.Set();
+                Thread.Sleep(500);
+                lock (replies) Assert.Equal(new[] { "second" }, replies);
+            }
+        }
+
+        [Fact]
+        public void AnAsyncUploadOfAMissingFileEndsInAnErrorCancel()
+        {
+            using (var server = new TestServer("ok"))
+            {
+                var loader = new ContentLoader(server.Url("up"), RequestType.MultiPart_POST, true);
+                CancelLoadArgs args = null;
+                var done = new ManualResetEvent(false);
+                loader.cancel += (s, a) => { args = a; done.Set(); };
+                var prms = new Params();
+                prms.addParam(new FileParam("report", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())));
+                loader.Load(prms);
+                Assert.True(done.WaitOne(10000));
+                Assert.True(args.isError);
+                Assert.IsType<FileNotFoundException>(args.exeption);
             }
         }
 

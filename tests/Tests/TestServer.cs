@@ -8,7 +8,8 @@ using System.Threading;
 
 namespace Tests
 {
-    /// <summary>An HttpListener on 127.0.0.1 answering every request with Reply(path, body).</summary>
+    /// <summary>An HttpListener on 127.0.0.1 answering every request with Reply(path, body), each on
+    /// a pool thread.</summary>
     public class TestServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
@@ -41,15 +42,22 @@ namespace Tests
             try
             {
                 while (true)
-                {
-                    HttpListenerContext ctx = listener.GetContext();
-                    string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    lock (Bodies) Bodies.Add(body);
-                    byte[] reply = Encoding.UTF8.GetBytes(Reply(ctx.Request.Url.AbsolutePath, body));
-                    ctx.Response.ContentLength64 = reply.Length;
-                    ctx.Response.OutputStream.Write(reply, 0, reply.Length);
-                    ctx.Response.Close();
-                }
+                    ThreadPool.QueueUserWorkItem(Answer, listener.GetContext());
+            }
+            catch (Exception) { }
+        }
+
+        private void Answer(object context)
+        {
+            var ctx = (HttpListenerContext)context;
+            try
+            {
+                string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
+                lock (Bodies) Bodies.Add(body);
+                byte[] reply = Encoding.UTF8.GetBytes(Reply(ctx.Request.Url.AbsolutePath, body));
+                ctx.Response.ContentLength64 = reply.Length;
+                ctx.Response.OutputStream.Write(reply, 0, reply.Length);
+                ctx.Response.Close();
             }
             catch (Exception) { }
         }

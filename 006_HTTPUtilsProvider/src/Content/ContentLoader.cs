@@ -108,8 +108,9 @@ namespace HTTPUtils.Provider.Content
                 }
                 else
                 {
-                    // Starting another load drops the reference to the previous thread without
-                    // stopping it, so both threads may then write to the same fields.
+                    // A previous load still running is stopped first, so only the new thread
+                    // writes to the fields and raises events.
+                    abortLoadThread();
                     this._loadThread = null;
                     initThreadLoading();
                 }
@@ -166,8 +167,9 @@ namespace HTTPUtils.Provider.Content
         }
 
         /// <summary>
-        /// Runs the whole request. A WebException becomes a cancel event with isError set; any
-        /// other exception propagates out of this method.
+        /// Runs the whole request. A WebException or an IOException (such as a missing upload file)
+        /// becomes a cancel event with isError set; any other exception propagates out of this
+        /// method.
         /// </summary>
         private void runLoading()
         {
@@ -231,8 +233,14 @@ namespace HTTPUtils.Provider.Content
             }
             catch (System.Net.WebException exception)
             {
+                // An error status carries a response that holds the connection until closed.
+                if (exception.Response != null) exception.Response.Close();
                 ConnectException ex = new ConnectException(exception);
                 this.notifCancel(ex);
+            }
+            catch (System.IO.IOException exception)
+            {
+                this.notifCancel(exception);
             }
             finally
             {
@@ -359,11 +367,11 @@ namespace HTTPUtils.Provider.Content
                                 UrlEncode(param.name) + "\";");
             stWr.Write(lineBreak);
             stWr.Write(lineBreak);
-            // The value is not escaped, and ASCII encoding turns non-ASCII characters into '?'.
+            // The value is not escaped; it is sent as UTF-8.
             stWr.Write(param.value);
             stWr.Write(lineBreak);
 
-            byte[] ByteArrayData = new System.Text.ASCIIEncoding().GetBytes(stWr.ToString());
+            byte[] ByteArrayData = Encoding.UTF8.GetBytes(stWr.ToString());
             newStream.Write(ByteArrayData, 0, ByteArrayData.Length);
         }
 
@@ -397,19 +405,24 @@ namespace HTTPUtils.Provider.Content
 
             int chunkByte = -1;
             int chunkBytes = 512;
-            while ((chunkByte = fstream.ReadByte()) != -1)
+            try
             {
-                newStream.WriteByte((byte)chunkByte);
-                // The counter carries across all files of one request, and progress fires every
-                // 512 bytes of file data.
-                this._uploadedBytes++;
-                if (this._uploadedBytes % chunkBytes == 0)
+                while ((chunkByte = fstream.ReadByte()) != -1)
                 {
-                    this.NotifProgressUpload();
+                    newStream.WriteByte((byte)chunkByte);
+                    // The counter carries across all files of one request, and progress fires
+                    // every 512 bytes of file data.
+                    this._uploadedBytes++;
+                    if (this._uploadedBytes % chunkBytes == 0)
+                    {
+                        this.NotifProgressUpload();
+                    }
                 }
             }
-            // An exception while copying skips this Close and leaves the file open.
-            fstream.Close();
+            finally
+            {
+                fstream.Close();
+            }
 
             byte[] lineBreakB = new System.Text.ASCIIEncoding().GetBytes(lineBreak);
             newStream.Write(lineBreakB, 0, lineBreakB.Length);
