@@ -207,7 +207,7 @@ namespace SmartControls
         public bool isEmptyCellItem(int indxCol, int indxRow)
         {
 
-            return getCellItem(indxCol, indxRow) != null;
+            return getCellItem(indxCol, indxRow) == null;
 
         }
 
@@ -377,9 +377,17 @@ namespace SmartControls
         {
         }
 
+        /// <summary>
+        /// Every place in plain-index order, null for an empty one.
+        /// </summary>
         public System.Collections.IEnumerator GetEnumerator()
         {
-            return this as IEnumerator;
+            ArrayList cells = new ArrayList();
+            for (int i = 0; i < Count; i++)
+            {
+                cells.Add(this[i]);
+            }
+            return cells.GetEnumerator();
         }
 
         public void CopyTo(Array array, int index)
@@ -426,7 +434,7 @@ namespace SmartControls
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            throw new Exception("The method or operation is not implemented.");
+            return GetEnumerator();
         }
 
         /// <summary>

@@ -82,9 +82,9 @@ namespace SmartControls
             {
                 speed = 5;
                 accel = 3.5f;
-                // SlideTop starts 40% up, e.g. a 320-pixel height starts at 128, so the move looks
+                // SlideTop starts 40% up, e.g. a 320-pixel height starts at -128, so the move looks
                 // shorter and faster.
-                destY = (int)(destHeight * 0.4);
+                destY = -(int)(destHeight * 0.4);
             }
             this._isSopped = false;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using SmartControls;
 using SmartControls.DataValue;
@@ -26,6 +27,13 @@ namespace Tests
             Assert.Same(b, grid[1, 0]);
             Assert.Equal(1, grid.FindCellItemIndx(b));
             Assert.Equal(-1, grid.FindCellItemIndx(c));
+            Assert.False(grid.isEmptyCellItem(1, 0));
+            Assert.True(grid.isEmptyCellItem(2, 0));
+            var cells = new System.Collections.ArrayList();
+            foreach (object cell in grid)
+                cells.Add(cell);
+            Assert.Equal(12, cells.Count);
+            Assert.Same(b, cells[1]);
 
             grid.SwapCells(1, 0, 2, 2);
             Assert.Null(grid[1, 0]);
@@ -98,6 +106,24 @@ namespace Tests
                     using (var g = Graphics.FromImage(shot))
                         ((IOverDrawer)effect).Draw(g);
                     Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(30, 40).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void ADisposedEffectNoLongerPaintsTheControl()
+        {
+            foreach (Func<Control, IEffect> create in new Func<Control, IEffect>[] { c => new NewSlideEffect(c), new PseudoCudeEffectFactory().Create })
+            {
+                var control = new Panel { Size = new Size(60, 80) };
+                IEffect effect = create(control);
+                effect.Init(Page(Color.Blue), Page(Color.Red), AnimateOption.SlideLeft);
+                effect.Dispose();
+                using (var shot = new Bitmap(60, 80))
+                {
+                    using (var g = Graphics.FromImage(shot))
+                        typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new PaintEventArgs(g, new Rectangle(0, 0, 60, 80)) });
+                    Assert.Equal(0, shot.GetPixel(30, 40).A);
                 }
             }
         }

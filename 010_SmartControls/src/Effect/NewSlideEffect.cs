@@ -81,6 +81,7 @@ namespace SmartControls.Effect
 
         public void Dispose()
         {
+            targetControl.Paint -= new PaintEventHandler(OnTargetControlPaint);
             this.slideAnim.Dispose();
             this._isDisposed = true;
         }

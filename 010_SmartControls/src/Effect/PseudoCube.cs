@@ -38,8 +38,7 @@ namespace SmartControls.Effect
         public PseudoCube(Control targetControl)
         {
             this.targetControl = targetControl;
-            // The handler stays attached to the control for the life of the control; nothing here
-            // removes it.
+            // The handler stays attached to the control until Dispose removes it.
             this.targetControl.Paint +=
                 new PaintEventHandler(targetControl_Paint);
         }
@@ -205,6 +204,7 @@ namespace SmartControls.Effect
 
         public void Dispose()
         {
+            this.targetControl.Paint -= new PaintEventHandler(targetControl_Paint);
         }
         public void Draw(Graphics g)
         {
