@@ -59,6 +59,9 @@ namespace UpdaterProject
                                                    int cbFileInfo,
                                                    int uFlags);
 
+        [DllImport("coredll.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
         public static Icon ExtractIconFromFile(string fileName)
         {
             // Defaults to the large variant.
@@ -70,14 +73,17 @@ namespace UpdaterProject
         {
             SHFILEINFO shfi = new SHFILEINFO();
             // SHGFI_ICON is always OR-ed in so that hIcon is filled in, and the caller's flag only
-            // picks the size or variant.
-            UnmanagedIcons.SHGetFileInfo(fileName,
+            // picks the size or variant. Null when the shell finds no icon.
+            if (UnmanagedIcons.SHGetFileInfo(fileName,
                 0,
                 out shfi,
                 Marshal.SizeOf(shfi),
-                UnmanagedIcons.SHGFI_ICON | extractingAttribute);
+                UnmanagedIcons.SHGFI_ICON | extractingAttribute) == IntPtr.Zero)
+                return null;
             object icop = System.Drawing.Icon.FromHandle(shfi.hIcon);
-            (icop as ICloneable).Clone();
+            // The copy owns its own handle, so the shell's one is destroyed.
+            icop = (icop as ICloneable).Clone();
+            DestroyIcon(shfi.hIcon);
             return (Icon)icop;
         }
         #endregion
