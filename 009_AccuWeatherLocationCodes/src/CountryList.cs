@@ -78,9 +78,11 @@ namespace AccuWeatherLocationCodes {
         }
 
         /// <summary>
-        /// Loads every country, state and city in one pass, then sorts them all by name.
+        /// Loads every country, state and city in one pass, then sorts them all by name. What was
+        /// loaded before is released first.
         /// </summary>
         public void LoadData() {
+            ReleaseData();
             FileStream fstream = new FileStream(Filename, FileMode.Open);
 
             // Codes follow file order and start at 1, matching the country codes in the state
@@ -322,7 +324,8 @@ namespace AccuWeatherLocationCodes {
 
         /// <summary>
         /// Returns the largest known offset beyond this country's offset, minus its own offset. For
-        /// example, with pos 29899 and a largest offset of 589620, the result is 559721.
+        /// example, with pos 29899 and a largest offset of 589620, the result is 559721. The
+        /// country with the largest offset counts to the end of the file.
         /// </summary>
         private long GetTotalBytesForCities(Country country) {
             long pos = _shifts[country.Code];
@@ -336,7 +339,7 @@ namespace AccuWeatherLocationCodes {
                 }
             }
 
-            return max.Value - pos;
+            return (max.Value > 0 ? max.Value : new FileInfo(Filename).Length) - pos;
         }
 
         /// <summary>
