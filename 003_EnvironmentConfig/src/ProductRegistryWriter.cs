@@ -61,6 +61,7 @@ namespace EnvironmentConfig
                     rProductLangKey.SetValue(langRegInfo.CurrentLangValue, langInfo.CurrentLang);
                 if(!string.IsNullOrEmpty(langInfo.Directory))
                     rProductLangKey.SetValue(langRegInfo.DirectoryValue, langInfo.Directory);
+                rProductLangKey.Close();
             }
         }
     }
