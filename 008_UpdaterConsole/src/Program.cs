@@ -9,7 +9,7 @@ namespace UpdaterConsole
     {
         static void Main(string[] args)
         {
-            // Any failure is swallowed, so the process exits normally and shows no message.
+            // A failure opens the error report.
             try
             {
                 if (args.Length == 0)
@@ -32,6 +32,7 @@ namespace UpdaterConsole
             }
             catch (Exception ex)
             {
+                DialogHelper.ShowDialogException(ex, "UpdaterConsole");
             }
         }
     }
