@@ -113,7 +113,7 @@ namespace Tests
         [Fact]
         public void ADisposedEffectNoLongerPaintsTheControl()
         {
-            foreach (Func<Control, IEffect> create in new Func<Control, IEffect>[] { c => new NewSlideEffect(c), new PseudoCudeEffectFactory().Create })
+            foreach (Func<Control, IEffect> create in new Func<Control, IEffect>[] { c => new SlideEffect(c), c => new NewSlideEffect(c), new PseudoCudeEffectFactory().Create })
             {
                 var control = new Panel { Size = new Size(60, 80) };
                 IEffect effect = create(control);

@@ -7,7 +7,7 @@ namespace SmartControls.Effect
 {
     /// <summary>
     /// Slides between two images by painting through the target control's Paint event; the handler
-    /// is attached in the constructor.
+    /// is attached in the constructor and removed by Dispose.
     /// </summary>
     public class SlideEffect: IEffect, IDisposable
     {
@@ -86,6 +86,7 @@ namespace SmartControls.Effect
         /// </summary>
         public void Dispose()
         {
+            targetControl.Paint -= OnTargetControlPaint;
             slideAnim.Dispose();
             _isDisposed = true;
         }
