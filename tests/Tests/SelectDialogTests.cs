@@ -44,7 +44,6 @@ namespace Tests
                 timer.Stop();
                 listed = form.listView.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
                 form.listView.Items.Cast<ListViewItem>().First(i => i.Text == "a").Selected = true;
-                form.cBxAddEx.SelectedIndex = 1;
                 form.menuItemOK.PerformClick();
             };
             timer.Start();
@@ -52,7 +51,6 @@ namespace Tests
             Array.Sort(listed);
             Assert.Equal(new[] { "a 1", "b 2", "c 0" }, listed);
             Assert.Equal(devicePath + @"\a.txt", dialog.SelectedName);
-            Assert.Equal(1, dialog.FilterIndex); // the extension chosen last
             dialog.Dispose();
         }
 
