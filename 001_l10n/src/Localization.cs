@@ -361,7 +361,6 @@ namespace l10n
         {
             _constants.Clear ( );
 
-            string localizationDir = GetLanguage ( );
             string path = GetLocalizationPath ( );
             string lastKey = null;
             try
@@ -435,7 +434,6 @@ namespace l10n
         /// </summary>
         public void TranslateAllControls ( Control parentConrtol )
         {
-            string language = GetLanguage ( );
             Load ( );
 
             

@@ -203,7 +203,6 @@ namespace HTTPUtils.Provider.Content
                 // ContentLength is -1 when the server sends no length, so progress is reported
                 // only for a known size.
                 bool showProgress = hwrp.ContentLength > 0;
-                long loaded = 0;
                 long total = hwrp.ContentLength;
                 // The cast truncates lengths above int.MaxValue, so GetTotalBytes is wrong for
                 // bodies over about 2 GB.
