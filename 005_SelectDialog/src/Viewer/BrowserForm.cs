@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using SelectDialog.Shell;
 using PInvokeCS.Imaging;
-using SelectDialog.Shell;
 
 namespace SelectDialog.Viewer
 {
@@ -210,8 +209,8 @@ namespace SelectDialog.Viewer
 			this.txtName.Name = "txtName";
 			this.txtName.Size = new System.Drawing.Size(143, 21);
 			this.txtName.TabIndex = 1;
-			this.txtName.LostFocus += new System.EventHandler(this.textBox1_LostFocus);
-			this.txtName.GotFocus += new System.EventHandler(this.textBox1_GotFocus);
+			this.txtName.LostFocus += new System.EventHandler(this.txtName_LostFocus);
+			this.txtName.GotFocus += new System.EventHandler(this.txtName_GotFocus);
 			// 
 			// label1
 			// 
@@ -431,12 +430,12 @@ namespace SelectDialog.Viewer
 
 		#region Private functions
 
-		private void textBox1_GotFocus(object sender, System.EventArgs e)
+		private void txtName_GotFocus(object sender, System.EventArgs e)
 		{
 			inputPanel.Enabled = true;
 		}
 
-		private void textBox1_LostFocus(object sender, System.EventArgs e)
+		private void txtName_LostFocus(object sender, System.EventArgs e)
 		{
 			inputPanel.Enabled = false;
 		}

@@ -93,7 +93,7 @@ namespace SelectDialog.Viewer
 
             // A click on a tab gives the control focus before it selects the tab, so the
             // handler follows the selection.
-            mainForm.tabControl.SelectedIndexChanged += tabControl_GotFocus;
+            mainForm.tabControl.SelectedIndexChanged += tabControl_SelectedIndexChanged;
 
             mainForm.cBxView.SelectedIndex = 0;
 
@@ -209,12 +209,12 @@ namespace SelectDialog.Viewer
                     {
                         mainForm.treeView.SelectedNode = q;
                         // Switching to tab 0 and back to tab 1 resets the tree and refills the
-                        // list for the new node; a manual GotFocus call after a switch that
+                        // list for the new node; a manual call after a switch that
                         // already raised it does nothing.
                         mainForm.tabControl.SelectedIndex = 0;
-                        tabControl_GotFocus(null, null);
+                        tabControl_SelectedIndexChanged(null, null);
                         mainForm.tabControl.SelectedIndex = 1;
-                        tabControl_GotFocus(null, null);
+                        tabControl_SelectedIndexChanged(null, null);
                     }
                 }
             }
@@ -223,9 +223,9 @@ namespace SelectDialog.Viewer
             {
                 mainForm.treeView.SelectedNode = treeN.Parent;
                 mainForm.tabControl.SelectedIndex = 0;
-                tabControl_GotFocus(null, null);
+                tabControl_SelectedIndexChanged(null, null);
                 mainForm.tabControl.SelectedIndex = 1;
-                tabControl_GotFocus(null, null);
+                tabControl_SelectedIndexChanged(null, null);
             }
         }
 
@@ -326,7 +326,7 @@ namespace SelectDialog.Viewer
             // When saving with OverwritePrompt set, an existing target asks first, with No as the
             // default button. Answering No keeps the dialog open.
             if (!_openDialog)
-                if (_overwritePrompt && File.Exists((GetFileName()).ToString()) && MessageBox.Show(Local.strOverwrite, Local.strAttention, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
+                if (_overwritePrompt && File.Exists(GetFileName()) && MessageBox.Show(Local.strOverwrite, Local.strAttention, MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.No)
                     return;
 
             // Yes is mapped to OK by Run. Any other result becomes Cancel.
@@ -492,7 +492,7 @@ namespace SelectDialog.Viewer
         /// <summary>The tab the handler last filled; -1 before the first fill.</summary>
         private int filledTab = -1;
 
-        private void tabControl_GotFocus(object sender, EventArgs e)
+        private void tabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The code that switches tabs also calls this by hand, after the switch has already
             // raised it: the view is filled once per change of tab.
@@ -841,7 +841,7 @@ namespace SelectDialog.Viewer
             if (OpenFileList)
                 mainForm.tabControl.SelectedIndex = 1;
 
-            tabControl_GotFocus(null, null);
+            tabControl_SelectedIndexChanged(null, null);
         }
 
         /// <summary>
