@@ -16,7 +16,7 @@ namespace SelectDialog.Shell
             // Size is in KB rounded up, except empty files show 0: 1 byte gives 1, 1024 gives 2,
             // 1500 gives 2.
             foreach (FileInfo item in fi)
-                addFile(item.Name, (item.Length == 0) ? "0" : Math.Floor((double)(item.Length / 1024.0f +  1)).ToString(), item.CreationTime.ToShortDateString(), item.LastWriteTime.ToShortDateString(), TagHistory, true);
+                addFile(item.Name, (item.Length == 0) ? "0" : Math.Floor(item.Length / 1024.0f +  1).ToString(), item.CreationTime.ToShortDateString(), item.LastWriteTime.ToShortDateString(), TagHistory, true);
             // Runs after every file is added, so the follow-up step sees the full list.
             RunUpdate(path);
             // Reports this thread as finished so it can be removed from tracking.
